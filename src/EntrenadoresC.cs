@@ -182,9 +182,7 @@ namespace Proyecto1_BD
                         cmd.Parameters.AddWithValue("@ape1", window.entrenaApe1.Text);
                         cmd.Parameters.AddWithValue("@ape2", window.entrenaApe2.Text);
                         cmd.Parameters.AddWithValue("@sex", window.sexoComBox.SelectedValue.ToString());
-                        // The date is passed as text, so the server has to parse it under the
-                        // current culture's format.
-                        cmd.Parameters.AddWithValue("@fecha", window.entrenaFecha.SelectedDate.ToString());
+                        cmd.Parameters.AddWithValue("@fecha", window.entrenaFecha.SelectedDate);
                         cmd.Parameters.AddWithValue("@club", window.entrenaClubBox.SelectedValue);
                         cmd.Parameters.AddWithValue("@idEnt", selectedID);
 
@@ -240,8 +238,7 @@ namespace Proyecto1_BD
 
         public void LimpiarCampos()
         {
-            // The club, date and sex boxes keep their values, and the add button is not turned
-            // back on here.
+            // The club, date and sex boxes keep their values.
             window.EntrenaNomBox.Text = "";
             window.entrenaApe1.Text = "";
             window.entrenaApe2.Text = "";
@@ -250,6 +247,7 @@ namespace Proyecto1_BD
             window.cert3Check.IsChecked = false;
             window.entrenaBorrarBtn.IsEnabled = false;
             window.entrenaModBtn.IsEnabled = false;
+            window.entrenaAgregarBtn.IsEnabled = true;
         }
 
     }

@@ -53,7 +53,7 @@ namespace Proyecto1_BD
 
         
         /// <summary>
-        /// Updates the selected member: family head if checked, family link, addresses (deleted and
+        /// Updates the selected member: family link, family head if checked, addresses (deleted and
         /// re-inserted), then the member row. Each step commits on its own, so a failure part way
         /// leaves the earlier steps applied.
         /// </summary>
@@ -73,26 +73,6 @@ namespace Proyecto1_BD
                 {
                     using (SqlConnection Cnn = new SqlConnection(DBConn))
                     {
-                        // IsChecked is nullable; only an explicit true makes this member the
-                        // family head.
-                        bool? isJefe = window.jefeCheck.IsChecked;
-                        if (isJefe == true)
-                        {
-                            Cnn.Open();
-                            // The subquery takes the family from the member's current link, so
-                            // this runs before that link is changed and the head is set on the old
-                            // family.
-                            using (SqlCommand command = new SqlCommand("UPDATE Familias SET jefeDeFamilia = @idMiem WHERE idFamilia = ( SELECT idFam FROM MiembroXFamilia WHERE idMiemb = @idMiem)", Cnn))
-                            {
-                                command.Parameters.AddWithValue("@idMiem", idMiembroSelect);
-
-                                int result = command.ExecuteNonQuery();
-
-                                // The connection is closed after each command because every step
-                                // opens it again on the same object.
-                                Cnn.Close(); // Close Connection
-                            }
-                        }
                         Cnn.Open();
                         //Update MiembroXFamilia
                         using (SqlCommand command = new SqlCommand("UPDATE MiembroXFamilia SET idFam = @idFamilia WHERE idMiemb = @idMiembro", Cnn))
@@ -106,6 +86,26 @@ namespace Proyecto1_BD
                             int result = command.ExecuteNonQuery();
 
                             Cnn.Close(); // Close Connection
+                        }
+                        // IsChecked is nullable; only an explicit true makes this member the
+                        // family head.
+                        bool? isJefe = window.jefeCheck.IsChecked;
+                        if (isJefe == true)
+                        {
+                            Cnn.Open();
+                            // The subquery takes the family from the member's current link, so
+                            // this runs after that link is changed and the head is set on the new
+                            // family.
+                            using (SqlCommand command = new SqlCommand("UPDATE Familias SET jefeDeFamilia = @idMiem WHERE idFamilia = ( SELECT idFam FROM MiembroXFamilia WHERE idMiemb = @idMiem)", Cnn))
+                            {
+                                command.Parameters.AddWithValue("@idMiem", idMiembroSelect);
+
+                                int result = command.ExecuteNonQuery();
+
+                                // The connection is closed after each command because every step
+                                // opens it again on the same object.
+                                Cnn.Close(); // Close Connection
+                            }
                         }
                         //Modificacion de direcciones: borrar todas y crear con la nueva info
                         Cnn.Open(); //Delete Direccion
@@ -266,10 +266,7 @@ namespace Proyecto1_BD
                         using (SqlCommand command = new SqlCommand("INSERT INTO MiembroXFamilia (idMiemb, idFam) " +
                             "VALUES (@idMiembro, @idFamilia);", Cnn))
                         {
-                            // Read before the new-family check so an existing family is the
-                            // default; this cast throws if no family is selected, even when a new
-                            // family name was typed.
-                            int insertedFamID = (int)window.FamiliasCombox.SelectedValue;
+                            int insertedFamID;
                             // A typed family name creates a new family with this member as head,
                             // and the member is linked to that family instead.
                             if (window.FamiliaAddBox.Text != ""){
@@ -281,6 +278,12 @@ namespace Proyecto1_BD
                                     command2.Parameters.AddWithValue("@jefeFam", insertedID);
                                     insertedFamID = (int)command2.ExecuteScalar();
                                 }
+                            }
+                            else
+                            {
+                                // Without a new name the member joins the family chosen in the
+                                // combo; this cast throws if no family is selected.
+                                insertedFamID = (int)window.FamiliasCombox.SelectedValue;
                             }
                             command.Parameters.AddWithValue("@idMiembro", insertedID);
                             command.Parameters.AddWithValue("@idFamilia", insertedFamID);
