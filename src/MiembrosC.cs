@@ -216,7 +216,7 @@ namespace Proyecto1_BD
             {
                 window.errorLabel.Background = Brushes.White;
                 window.errorLabel.Content = "Error: Ingrese maximo 2 direcciones.";
-            } else if(window.FamiliaAddBox.Text != "" && window.FamiliasCombox.Items.Contains(window.FamiliaAddBox.Text))
+            } else if(window.FamiliaAddBox.Text != "" && window.FamiliasCombox.Items.Cast<DataRowView>().Any(fila => fila["nombreFam"].ToString() == window.FamiliaAddBox.Text))
             {
                 MessageBox.Show("Error: Ya existe una Familia con ese nombre.");
             }
