@@ -206,7 +206,7 @@ BEGIN
 END
 GO
 
--- 0 id, 3 fecha, 4 hora de inicio, 6 ayudante
+-- 0 id, 3 fecha, 4 hora de inicio, 5 estilo, 6 ayudante
 CREATE PROCEDURE getSesiones
 AS
 BEGIN

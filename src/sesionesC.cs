@@ -111,13 +111,14 @@ namespace Proyecto1_BD
                 // Clearing first re-enables Add, so the button states are set again at the end.
                 this.Limpiar_Campos();
                 DataRowView row = (window.sesionesDG.SelectedItem as DataRowView);
-                // Columns are read by position: 0 is the id, 3 the date, 4 the start time, 6 the
-                // assistant; changing the column order of getSesiones breaks these reads.
+                // Columns are read by position: 0 is the id, 3 the date, 4 the start time, 5 the
+                // style, 6 the assistant; changing the column order of getSesiones breaks these
+                // reads.
                 selectedID = (int)row.Row[0];
                 // The direct cast throws if the date column is null.
                 window.sesionFechaBox.SelectedDate = (DateTime)row.Row[3];
                 window.sesionHoraBox.Text = row.Row[4].ToString();
-                window.sesionEstiloBox.SelectedIndex = 0;
+                window.sesionEstiloBox.SelectedValue = row.Row[5];
                 // The assistant is matched by value, so the combo must use the same key as column
                 // 6.
                 window.sesionAyudanteBox.SelectedValue = row.Row[6];
