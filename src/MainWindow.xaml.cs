@@ -66,7 +66,7 @@ namespace Proyecto1_BD
             partC.proyecto1BDDataSetSesionesTableAdapter = new Proyecto1_BD.Proyecto1BDDataSetTableAdapters.SesionesTableAdapter();
             partC.proyecto1BDDataSetMiembrosTableAdapter = new Proyecto1_BD.Proyecto1BDDataSetTableAdapters.MiembrosTableAdapter();
             // These run only after the DataSet and the Sesiones and Miembros adapters are set.
-            partC.Load_Ayudante();
+            partC.Load_Sesiones();
             partC.Load_Miembros();
             partC.Load_AsistOpciones();
 

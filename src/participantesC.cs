@@ -55,7 +55,7 @@ namespace Proyecto1_BD
             window.participaAsistBox.Items.Add("NO");
             window.participaAsistBox.SelectedIndex = 0;
         }
-        public void Load_Ayudante()
+        public void Load_Sesiones()
         {
             this.proyecto1BDDataSetSesionesTableAdapter.Fill(this.proyecto1BDDataSet.Sesiones);
             System.Windows.Data.CollectionViewSource sesionesViewSource = ((System.Windows.Data.CollectionViewSource)(window.FindResource("sesionesViewSource")));
