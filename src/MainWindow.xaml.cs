@@ -34,7 +34,7 @@ namespace Proyecto1_BD
             // Each controller creates its own table adapters; adapters are not shared between
             // controllers.
             miembrosC.MembresiasTableAdapter = new Proyecto1_BD.Proyecto1BDDataSetTableAdapters.MembresiasTableAdapter();
-            miembrosC.TableAdapter = new Proyecto1_BD.Proyecto1BDDataSetTableAdapters.ClubesTableAdapter();
+            miembrosC.ClubesTableAdapter = new Proyecto1_BD.Proyecto1BDDataSetTableAdapters.ClubesTableAdapter();
             // The days are loaded before the members, and the lookup lists (memberships, clubs,
             // families) after them.
             miembrosC.loadDias();

@@ -23,7 +23,7 @@ namespace Proyecto1_BD
         public Proyecto1BDDataSet proyecto1BDDataSet;
         public Proyecto1BDDataSetTableAdapters.MiembrosTableAdapter MiembrosTableAdapter;
         public Proyecto1BDDataSetTableAdapters.MembresiasTableAdapter MembresiasTableAdapter;
-        public Proyecto1BDDataSetTableAdapters.ClubesTableAdapter TableAdapter;
+        public Proyecto1BDDataSetTableAdapters.ClubesTableAdapter ClubesTableAdapter;
 
         /// <summary>
         /// The connection string is read once when the object is built; a missing entry throws
@@ -421,7 +421,7 @@ namespace Proyecto1_BD
 
         public void Load_Clubes()
         {
-            this.TableAdapter.Fill(this.proyecto1BDDataSet.Clubes);
+            this.ClubesTableAdapter.Fill(this.proyecto1BDDataSet.Clubes);
             System.Windows.Data.CollectionViewSource clubesViewSource = ((System.Windows.Data.CollectionViewSource)(window.FindResource("clubesViewSource")));
             clubesViewSource.View.MoveCurrentToFirst();
         }
