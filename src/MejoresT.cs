@@ -68,7 +68,7 @@ namespace Proyecto1_BD
                 // id.
                 window.mejoresTiempoBox.Text = currentItem.Row[2].ToString();
                 window.mejoresTDistBox.SelectedValue = currentItem.Row[4];
-                selectedEstilo = (int)currentItem.Row[6]; ;
+                selectedEstilo = (int)currentItem.Row[6];
                 // The style combo is chosen by position: style id n goes to index n-1, so style 1
                 // goes to item 0. This holds only while the combo lists the style ids in order 1,
                 // 2, 3 and so on.

@@ -84,7 +84,7 @@ namespace Proyecto1_BD
         /// </summary>
         public void Limpiar_Campos()
         {
-            window.pagoFechaBox.SelectedDate = null;;
+            window.pagoFechaBox.SelectedDate = null;
             window.pagoMetodoBox.SelectedIndex = 0;
             window.pagosMiembroBox.SelectedIndex = 0;
         }
